@@ -1,0 +1,12 @@
+namespace BattleGroupModel
+{
+    /// <summary>
+    /// Has no state or behaviour.
+    /// </summary>
+    class ShipAI
+    {
+        public ShipAI()
+        {
+        }
+    }
+}
