@@ -315,4 +315,89 @@ namespace BattleGroupModel
         UK,
         USA,
     }
+
+    public enum Category
+    {
+        None,
+        Air,
+        Surface,
+        Subsurface
+    }
+
+    public enum EnemyType
+    {
+        None,
+        Fighter,
+        Bomber,
+        Helicopter,
+        Frigate,
+        Submarine,
+        Tank,
+        Building,
+        Boss,
+        BossSub
+    }
+
+    public enum EnemyVelocity
+    {
+        None,
+        Slow,
+        Medium,
+        Fast
+    }
+
+    public enum EnemyCraftMode
+    {
+        Normal,
+        Second
+    }
+
+    public enum BossSubMode
+    {
+        Surfacing,
+        Surfaced,
+        Submerging,
+        Hidden
+    }
+
+    public enum EnemyMissileType
+    {
+        None,
+        Missile,
+        Bomb,
+        Torpedo
+    }
+
+    public enum EnemyMissileDamageType
+    {
+        Normal,
+        EMP
+    }
+
+    /// <summary>
+    /// The launcher's Category, in the same order.
+    /// </summary>
+    public enum EnemyMissileLaunchType
+    {
+        None,
+        Air,
+        Surface,
+        Subsurface
+    }
+
+    public enum FireAtPositionResult
+    {
+        Success,
+        Reloading,
+        OutOfRange,
+        InvalidLocation,
+        Disabled
+    }
+
+    public enum ConversationImageCharacter
+    {
+        None,
+        Captain,
+        Officer
+    }
 }

@@ -133,4 +133,11 @@ namespace BattleGroupModel
     public delegate void SendWeaponFire(int x, int y, int weaponID);
 
     public delegate void PlayAudioEvent(PlayAudioType type);
+
+    /// <summary>
+    /// The world's add and remove events; the factories invoke them to register what they made.
+    /// </summary>
+    public delegate void EventManager<T>(T gameObject);
+
+    public delegate void BombMissedTargetDelegate(IEnemyMissile missile);
 }
