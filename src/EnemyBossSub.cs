@@ -25,11 +25,11 @@ namespace BattleGroupModel
 
         private void MoveToNextWaypoint()
         {
-            // No wraparound: once every waypoint has been used, indexing past the end throws.
+            // Wraps to the first waypoint after the last, so the boss cycles through them.
             // Value assumes the world returns a position.
             var position = worldObjects.GetPosition(waypoints[waypointIndex]);
             Position = position.Value;
-            waypointIndex++;
+            waypointIndex = (waypointIndex + 1) % waypoints.Count;
         }
 
         public override void Update(float deltaTime)
