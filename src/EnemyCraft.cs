@@ -254,10 +254,6 @@ namespace BattleGroupModel
 
         public virtual void Kill()
         {
-            if (IsDead)
-            {
-                return;
-            }
             Remove();
         }
 

@@ -86,10 +86,7 @@ namespace BattleGroupModel
 
         public void Kill()
         {
-            if (!IsDead)
-            {
-                Remove();
-            }
+            Remove();
         }
 
         public void ForceKillAndDoNoDamage()

@@ -52,10 +52,14 @@ namespace BattleGroupModel
         }
 
         /// <summary>
-        /// Dead, and taken out of the world's lists.
+        /// Dead, and taken out of the world's lists; once only.
         /// </summary>
         protected void Remove()
         {
+            if (IsDead)
+            {
+                return;
+            }
             IsDead = true;
             world.GameObjectKilled(this);
         }

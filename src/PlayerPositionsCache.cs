@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -40,11 +41,8 @@ namespace BattleGroupModel
             {
                 return Compute(phase, time, playerCraftPosition, ref normalizedTime, position);
             }
-            int index = (int)(time / SampleTime);
-            if (time <= 0)
-            {
-                index = 0;
-            }
+            float samplePosition = Math.Max(0, time) / SampleTime;
+            int index = (int)samplePosition;
             if (index >= phaseSamples.Length - 1)
             {
                 return phaseSamples[phaseSamples.Length - 1].Read(ref normalizedTime, position);
@@ -56,11 +54,7 @@ namespace BattleGroupModel
             {
                 return Compute(phase, time, playerCraftPosition, ref normalizedTime, position);
             }
-            float amount = time / SampleTime - index;
-            if (time <= 0)
-            {
-                amount = 0;
-            }
+            float amount = samplePosition - index;
             if (!position)
             {
                 normalizedTime = from.NormalizedTime + (to.NormalizedTime - from.NormalizedTime) * amount;
