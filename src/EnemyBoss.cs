@@ -65,11 +65,11 @@ namespace BattleGroupModel
             }
 
             {
-                List<IEnemyMissile> enemies = new List<IEnemyMissile>(worldObjects.EnemyMissiles);
-                foreach (IEnemyMissile enemy in enemies)
+                List<IEnemyMissile> missiles = new List<IEnemyMissile>(worldObjects.EnemyMissiles);
+                foreach (IEnemyMissile missile in missiles)
                 {
-                    if (enemy != this)
-                        enemy.Kill();
+                    if (missile != this)
+                        missile.Kill();
                 }
                 
                 // Boss dies last, after the rest of the wave is gone.

@@ -36,7 +36,7 @@ namespace BattleGroupModel
             switch (State)
             {
                 case CurrentState.FlyingToWaypoint:
-                    UpdateFlyingtoWaypoint(deltaTime);
+                    UpdateFlyingToWaypoint(deltaTime);
                     break;
                 case CurrentState.AtWaypoint:
                     UpdateAtWaypoint(deltaTime);
@@ -66,7 +66,7 @@ namespace BattleGroupModel
             }
         }
 
-        private void UpdateFlyingtoWaypoint(float deltaTime)
+        private void UpdateFlyingToWaypoint(float deltaTime)
         {
             if (CurrentWaypoint == null)
             {

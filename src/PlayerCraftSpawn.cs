@@ -51,37 +51,37 @@ namespace BattleGroupModel
                 int weaponDistance = 80;
 
                 // Copy, so applying the offset never changes the stored Position.
-                var spawnPostion = new iVector2(Position.X, Position.Y);
+                var spawnPosition = new iVector2(Position.X, Position.Y);
 
                 // Throws if the craft type is missing from the shared table.
-                PlayerCraftData otherCraftPlayerData = PlayerCraftSpawnsList.playerCraftData[CraftType];
+                PlayerCraftData craftData = PlayerCraftSpawnsList.playerCraftData[CraftType];
                 if (this.ShipOffsetPlacement == ShipOffsetPlacement.Front
-                    && otherCraftPlayerData.ShipLengthType != ShipLengthType.Short)
+                    && craftData.ShipLengthType != ShipLengthType.Short)
                 {
                     if (VerticalMovement)
                     {
                         // Front moves toward negative Y or X, Back toward positive.
-                        spawnPostion.Y -= weaponDistance;
+                        spawnPosition.Y -= weaponDistance;
                     }
                     else
                     {
-                        spawnPostion.X -= weaponDistance;
+                        spawnPosition.X -= weaponDistance;
                     }
 
                 }
                 else if (this.ShipOffsetPlacement == ShipOffsetPlacement.Back
-                    && otherCraftPlayerData.ShipLengthType != ShipLengthType.Short)
+                    && craftData.ShipLengthType != ShipLengthType.Short)
                 {
                     if (VerticalMovement)
                     {
-                        spawnPostion.Y += weaponDistance;
+                        spawnPosition.Y += weaponDistance;
                     }
                     else
                     {
-                        spawnPostion.X += weaponDistance;
+                        spawnPosition.X += weaponDistance;
                     }
                 }
-                return spawnPostion;
+                return spawnPosition;
             }
         }
     }

@@ -65,12 +65,12 @@ namespace BattleGroupModel
 
                 // Picks a non-null slot at random, so repeated calls can return different slots.
                 case PlayerCraftPosition.RandomPosition:
-                    return GetrandomPosition();
+                    return GetRandomPosition();
             }
             return null;
         }
 
-        private PlayerCraftSpawn GetrandomPosition()
+        private PlayerCraftSpawn GetRandomPosition()
         {
             var positions = new List<PlayerCraftSpawn>();
             if (FriendPosition1 != null)

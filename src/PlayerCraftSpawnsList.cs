@@ -56,7 +56,7 @@ namespace BattleGroupModel
         /// </summary>
         private List<PlayerCraftSpawns> GetPhaseSpawns(int phase, PlayerCraftPosition position)
         {
-            var phaceSpawns = new List<PlayerCraftSpawns>();
+            var phaseSpawns = new List<PlayerCraftSpawns>();
             if (phase != 0)
             {
                 PlayerCraftSpawns lastPhaseSpawns = null;
@@ -69,16 +69,16 @@ namespace BattleGroupModel
                         lastPhaseSpawns = spawn;
                     }
                 }
-                phaceSpawns.Add(lastPhaseSpawns);
+                phaseSpawns.Add(lastPhaseSpawns);
             }
             foreach (var spawn in Spawns)
             {
                 if (spawn.Phase == phase)
                 {
-                    phaceSpawns.Add(spawn);
+                    phaseSpawns.Add(spawn);
                 }
             }
-            return phaceSpawns;
+            return phaseSpawns;
         }
 
         /// <summary>

@@ -102,7 +102,7 @@ namespace BattleGroupModel
 
         iVector2 WorldMovement { get; }
 
-        void SetWorldMovement(iVector2 iVector2);
+        void SetWorldMovement(iVector2 worldMovement);
 
         IEnemy SpawnEnemy(EnemySpawn spawn);
         void TriggerNextPhase();
@@ -428,9 +428,9 @@ namespace BattleGroupModel
             SubmarinesSurfaceLongerActivated = activated;
         }
 
-        public void SetWorldMovement(iVector2 iVector2)
+        public void SetWorldMovement(iVector2 worldMovement)
         {
-            WorldMovement = iVector2;
+            WorldMovement = worldMovement;
         }
 
         /// <summary>
