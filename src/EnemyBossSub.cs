@@ -27,8 +27,7 @@ namespace BattleGroupModel
         {
             // Wraps to the first waypoint after the last, so the boss cycles through them.
             // Value assumes the world returns a position.
-            var position = worldObjects.GetPosition(waypoints[waypointIndex]);
-            Position = position.Value;
+            Position = worldObjects.GetPosition(waypoints[waypointIndex]).Value;
             waypointIndex = (waypointIndex + 1) % waypoints.Count;
         }
 

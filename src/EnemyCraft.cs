@@ -1,4 +1,3 @@
-using BattleGroupModel;
 using System;
 using System.Collections.Generic;
 namespace BattleGroupModel

@@ -95,15 +95,12 @@ namespace BattleGroupModel
         }
 
         /// <summary>
-        /// Uses the spawn's offset TruePosition; the world movement argument and the craft data
-        /// lookup do not change the result.
+        /// Uses the spawn's offset TruePosition; the world movement argument does not change the
+        /// result.
         /// </summary>
         private Vector2 GetPosition (IPlayerCraftSpawn spawn, iVector2 worldMovement)
         {
-            PlayerCraftData data = playerCraftData[spawn.CraftType];
-
-            iVector2 position = spawn.TruePosition;
-            return (Vector2)position;
+            return (Vector2)spawn.TruePosition;
         }
 
         private IPlayerProjectileFactory playerProjectileFactory;
